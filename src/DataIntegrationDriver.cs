@@ -70,6 +70,11 @@ namespace Syrofen.DataIntegration
 
         public event BeforeInstantiateActionLoggerEventHandler OnBeforeInstantiateActionLogger;
 
+        static DataIntegrationDriver()
+        {
+            TextManager.Current.RegisterResourceManager(CLR2.Resources.SyrofenStrings.ResourceManager);
+        }
+
         public DataIntegrationDriver(string[] args)
         {
             Arguments = args;

@@ -9,13 +9,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Syrofen.Support.OOP.FileSystem;
-using Syrofen.Base;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.BreadthFirst;
 using Syrofen.Support.OOP.Logging;
 using Syrofen.Support.OOP.Configuration;
-using Syrofen.Support.OOP.NetObjects;
 using Syrofen.DataIntegration.Support;
 using Syrofen.Support.OOP.Library;
 

@@ -3,25 +3,11 @@
  * path of the exchange is validated. Derived classes supply the text keys for the invalid-path and
  * missing-path messages.
  */
-using Syrofen.Support.OOP.NetObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.OOP.Configuration;
 using Syrofen.Support.OOP.FileSystem;
-using Syrofen.Base;
-using Syrofen.Calculations;
-using Syrofen.Calculations.Log;
 using Syrofen.DataIntegration;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements;
-using Syrofen.Domain.LocationSnappers;
-using Syrofen.Domain.Results;
-using Syrofen.Domain.ModelingElements.Printing;
-using Syrofen.Domain.ModelingElements.ExtendedPropertyData;
-using Syrofen.Domain.ModelingElements.TuidClassParsers;
-using Syrofen.Domain.Units;
-using Syrofen.Domain.Water;
-using Syrofen.Domain.Water.WaterModeling;
-using Syrofen.ProgressTracking;
 using Syrofen.Support.OOP.Logging;
 using Syrofen.DataIntegration.Support;
 

@@ -14,6 +14,7 @@ using Syrofen.Support.OOP.Logging;
 using Syrofen.Support.Support;
 using Syrofen.Support.OOP.Library;
 using Syrofen.Support.OOP.FileSystem;
+using Syrofen.DataIntegration.Support;
 
 namespace Syrofen.DataIntegration.ToCSV
 {
