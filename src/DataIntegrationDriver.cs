@@ -382,47 +382,47 @@ namespace Syrofen.DataIntegration
             string assemblyName = CommandLineArgumentsHelper.GetCommandLineValue(TextManager.Current["hdi_CommandLineKey_Assembly"]);
             string className = CommandLineArgumentsHelper.GetCommandLineValue(TextManager.Current["hdi_CommandLineKey_Class"]);
 
-            WriteMessage(OutputLevel.Debug, TextManager.Current["hdi_LogMessage_AttemptingToLoadDataExchangerAssembly"]);
+            WriteMessage(OutputLevel.Debug, TextManager.Current["hdi_LogMessage_AttemptingToLoadDataExchangerAssembly", assemblyName]);
 
             Assembly dataExchangerAssembly = Support.SupportLibrary.LoadAssembly(assemblyName, out loadErrorMessage);
             if (dataExchangerAssembly == null)
             {
-                WriteMessage(OutputLevel.Warning, TextManager.Current["hdi_LogMessage_FailedToLoadDataExchangerAssembly"]);
+                WriteMessage(OutputLevel.Warning, TextManager.Current["hdi_LogMessage_FailedToLoadDataExchangerAssembly", assemblyName]);
                 return null;
             }
 
             WriteMessage(OutputLevel.Verbose, TextManager.Current["hdi_LogMessage_DataExchangerAssemblyLoaded", dataExchangerAssembly.FullName]);
 
-            WriteMessage(OutputLevel.Debug, TextManager.Current["hdi_LogMessage_AttemptingToGetDataExchangerType"]);
+            WriteMessage(OutputLevel.Debug, TextManager.Current["hdi_LogMessage_AttemptingToGetDataExchangerType", className]);
 
             Type dataExchangerType = dataExchangerAssembly.GetType(className);
             if (dataExchangerType == null)
             {
-                WriteMessage(OutputLevel.Warning, TextManager.Current["hdi_LogMessage_FailedToGetDataExchangerType"]);
+                WriteMessage(OutputLevel.Warning, TextManager.Current["hdi_LogMessage_FailedToGetDataExchangerType", className]);
                 return null;
             }
 
             WriteMessage(OutputLevel.Verbose, TextManager.Current["hdi_LogMessage_DataExchangerTypeAcquired", dataExchangerType.ToString()]);
 
-            WriteMessage(OutputLevel.Debug, TextManager.Current["hdi_LogMessage_AttemptingToInstantiateDataExchanger"]);
+            WriteMessage(OutputLevel.Debug, TextManager.Current["hdi_LogMessage_AttemptingToInstantiateDataExchanger", className]);
 
             object dataExchangerObject = dataExchangerType.GetConstructor(BindingFlags.Public | BindingFlags.Instance,
                     null, new Type[0], null).Invoke(new object[] { });
 
             if (dataExchangerObject == null)
             {
-                WriteMessage(OutputLevel.Warning, TextManager.Current["hdi_LogMessage_FailedToInstantiatedDataExchanger"]);
+                WriteMessage(OutputLevel.Warning, TextManager.Current["hdi_LogMessage_FailedToInstantiatedDataExchanger", className]);
                 return null;
             }
 
             WriteMessage(OutputLevel.Verbose, TextManager.Current["hdi_LogMessage_DataExchangerInstantiated", dataExchangerType.ToString()]);
 
-            WriteMessage(OutputLevel.Debug, TextManager.Current["hdi_LogMessage_AttemptingToGetIPluginDataExchangerImplementation"]);
+            WriteMessage(OutputLevel.Debug, TextManager.Current["hdi_LogMessage_AttemptingToGetIPluginDataExchangerImplementation", className]);
             
             IPluginDataExchanger dataExchanger = dataExchangerObject as IPluginDataExchanger;
             if (dataExchanger == null)
             {
-                WriteMessage(OutputLevel.Warning, TextManager.Current["hdi_LogMessage_FailedToGetIPluginDataExchangerImplementation"]);
+                WriteMessage(OutputLevel.Warning, TextManager.Current["hdi_LogMessage_FailedToGetIPluginDataExchangerImplementation", className]);
 
                 return null;
             }

@@ -49,7 +49,7 @@ namespace Syrofen.DataIntegration.Support
 			}
 			catch(BadImageFormatException)
 			{
-				loadErrorMessage = TextManager.Current["hdi_LogMessage_UnableToLoadAssemblyBadFormat", assemblyCodeBase];
+				loadErrorMessage = TextManager.Current["hdi_LogMessage_UnableToLoadAssemblyBadFormat", Path.GetFileName(assemblyCodeBase), assemblyCodeBase];
 			}
 			catch(PathTooLongException)
 			{

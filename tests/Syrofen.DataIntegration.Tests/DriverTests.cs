@@ -30,7 +30,7 @@ namespace Syrofen.DataIntegration.Tests
                     File.WriteAllText(argument.Substring("/marker:".Length), "ran");
                 }
             }
-            Logger.WriteMessage(OutputLevel.Verbose, "Marker plug-in exchanged.");
+            Logger.WriteMessage(OutputLevel.Important, "Marker plug-in exchanged.");
             return true;
         }
 
@@ -61,17 +61,25 @@ namespace Syrofen.DataIntegration.Tests
         /// </summary>
         public static string Run(params string[] arguments)
         {
-            string logFile = Path.Combine(NewFolder(), "driver.log");
+            return RunWithLog(Path.Combine(NewFolder(), "driver.log"), arguments);
+        }
+
+        public static string RunWithLog(string logFile, params string[] arguments)
+        {
             string[] withLog = new string[arguments.Length + 1];
             arguments.CopyTo(withLog, 0);
             withLog[arguments.Length] = "/lf:" + logFile;
 
-            DataIntegrationDriver driver = new DataIntegrationDriver(withLog);
+            Start(new DataIntegrationDriver(withLog));
+            return File.Exists(logFile) ? File.ReadAllText(logFile) : string.Empty;
+        }
+
+        public static void Start(DataIntegrationDriver driver)
+        {
             string message;
             bool shouldDisplayHelp;
             Assert.True(driver.ValidateArguments(out message, out shouldDisplayHelp), message);
             driver.DoDataExchange();
-            return File.Exists(logFile) ? File.ReadAllText(logFile) : string.Empty;
         }
     }
 
