@@ -407,7 +407,7 @@ namespace Syrofen.DataIntegration
             WriteMessage(OutputLevel.Debug, TextManager.Current["hdi_LogMessage_AttemptingToInstantiateDataExchanger", className]);
 
             object dataExchangerObject = dataExchangerType.GetConstructor(BindingFlags.Public | BindingFlags.Instance,
-                    null, new Type[0], null).Invoke(new object[] { });
+                    null, new Type[0], null)?.Invoke(new object[] { });
 
             if (dataExchangerObject == null)
             {
@@ -461,7 +461,7 @@ namespace Syrofen.DataIntegration
             {
                 if (dataExchanger.DataExchangerTitle != String.Empty || dataExchanger.DataExchangerVersion != null || dataExchanger.DataExchangerCopyright != String.Empty)
                 {
-                    string dataExchangerVersion = dataExchanger.DataExchangerVersion != null ? dataExchanger.DataExchangerVersion.ToString(4) : String.Empty;
+                    string dataExchangerVersion = dataExchanger.DataExchangerVersion != null ? dataExchanger.DataExchangerVersion.ToString() : String.Empty;
 
                     Logger.WriteMessage(OutputLevel.Verbose, String.Empty, WriteMessagePreferenceFlags.None);
                     Logger.WriteMessage(OutputLevel.Verbose, TextManager.Current["hdi_OutputDelineation"], WriteMessagePreferenceFlags.None);

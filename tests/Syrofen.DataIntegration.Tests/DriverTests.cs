@@ -45,6 +45,18 @@ namespace Syrofen.DataIntegration.Tests
     {
     }
 
+    public class TwoPartVersionPlugin : MarkerPlugin
+    {
+        public override Version DataExchangerVersion { get { return new Version(1, 2); } }
+    }
+
+    public class NoDefaultConstructorPlugin : MarkerPlugin
+    {
+        public NoDefaultConstructorPlugin(string name)
+        {
+        }
+    }
+
     public static class Driver
     {
         public static string PluginAssembly { get { return typeof(MarkerPlugin).Assembly.Location; } }
@@ -95,6 +107,9 @@ namespace Syrofen.DataIntegration.Tests
             Assert.Equal("ran", File.ReadAllText(marker));
             Assert.Contains("Marker plug-in exchanged.", log);
             Assert.Contains("Data exchange completed successfully.", log);
+
+            string twoPartVersion = Driver.Run("/d:" + Driver.PluginAssembly, "/p2:" + typeof(TwoPartVersionPlugin).FullName, "/marker:" + marker);
+            Assert.Contains("Data exchange completed successfully.", twoPartVersion);
         }
 
         [Theory]
@@ -124,6 +139,10 @@ namespace Syrofen.DataIntegration.Tests
             string notPlugin = Driver.Run("/d:" + Driver.PluginAssembly, "/p2:" + typeof(NotAPlugin).FullName);
             Assert.Contains("Failed to get a new instance of IPluginDataExchanger", notPlugin);
             Assert.DoesNotContain("Commencing data exchange", notPlugin);
+
+            string noConstructor = Driver.Run("/d:" + Driver.PluginAssembly, "/p2:" + typeof(NoDefaultConstructorPlugin).FullName);
+            Assert.Contains("Failed to instantiate data exchanger (" + typeof(NoDefaultConstructorPlugin).FullName + ")", noConstructor);
+            Assert.DoesNotContain("Commencing data exchange", noConstructor);
         }
     }
 }
