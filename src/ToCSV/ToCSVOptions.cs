@@ -15,7 +15,7 @@ namespace Syrofen.DataIntegration.ToCSV
     public class ToCSVOptions: IToCSVOptions
     {
  
-        #region Private Properites
+        #region Private Fields
 
         /// <summary>
         /// A null value in these string fields means the setting has not been read yet.
@@ -67,7 +67,7 @@ namespace Syrofen.DataIntegration.ToCSV
             EnableUnitColumnInitialized = false;
             EnableAppendInitialized = false;
             EnableColumnHeadersInitialized = false;
-            EnableFieldNameColumnInitialzed = false;
+            EnableFieldNameColumnInitialized = false;
         }
 
         #endregion
@@ -83,13 +83,13 @@ namespace Syrofen.DataIntegration.ToCSV
             get {
                 if (m_timeStampFormatString == null)
                 {
-                    string TimeStampFormatStringKey = TextManager.Current[ToCSVSettingsKeys.TimeStampFormatString];
-                    m_timeStampFormatString = ConfigurationReader.ReadString(TimeStampFormatStringKey, TextManager.Current[ToCSVDefaultValueSettingsKeys.DefaultTimeStampFormatString]);
+                    string kTimeStampFormatStringKey = TextManager.Current[ToCSVSettingsKeys.TimeStampFormatString];
+                    m_timeStampFormatString = ConfigurationReader.ReadString(kTimeStampFormatStringKey, TextManager.Current[ToCSVDefaultValueSettingsKeys.DefaultTimeStampFormatString]);
                     // The log line records the setting name with the value actually in use, the
                     // default included.
                     if (Logger != null)
                     {
-                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, TimeStampFormatStringKey, m_timeStampFormatString]);
+                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, kTimeStampFormatStringKey, m_timeStampFormatString]);
                     }
                 }
                 return m_timeStampFormatString;
@@ -194,11 +194,11 @@ namespace Syrofen.DataIntegration.ToCSV
             {
                 if (m_unitLabel == null)
                 {
-                    string UnitLabelKey = TextManager.Current[ToCSVSettingsKeys.UnitLabel];
-                    m_unitLabel = ConfigurationReader.ReadString(UnitLabelKey, TextManager.Current[ToCSVDefaultValueSettingsKeys.DefaultUnitLabel]);
+                    string kUnitLabelKey = TextManager.Current[ToCSVSettingsKeys.UnitLabel];
+                    m_unitLabel = ConfigurationReader.ReadString(kUnitLabelKey, TextManager.Current[ToCSVDefaultValueSettingsKeys.DefaultUnitLabel]);
                     if (Logger != null)
                     {
-                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, UnitLabelKey, m_unitLabel]);
+                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, kUnitLabelKey, m_unitLabel]);
                     }
                 }
                 return m_unitLabel;
@@ -215,14 +215,14 @@ namespace Syrofen.DataIntegration.ToCSV
             {
                 if (!EnableUnitColumnInitialized)
                 {
-                    string kEnableUnitColumnLabelKey = TextManager.Current[ToCSVSettingsKeys.EnableUnitColumn];
-                    m_enableUnitColumn = ConfigurationReader.ReadBoolean(kEnableUnitColumnLabelKey, false);
+                    string kEnableUnitColumnKey = TextManager.Current[ToCSVSettingsKeys.EnableUnitColumn];
+                    m_enableUnitColumn = ConfigurationReader.ReadBoolean(kEnableUnitColumnKey, false);
                     // The flag is set right after the read, so even a false result is cached and
                     // the reader is not asked again.
                     EnableUnitColumnInitialized = true;
                     if (Logger != null)
                     {
-                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, kEnableUnitColumnLabelKey, m_enableUnitColumn.ToString()]);
+                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, kEnableUnitColumnKey, m_enableUnitColumn.ToString()]);
                     }
                 }
                 return m_enableUnitColumn;
@@ -237,11 +237,11 @@ namespace Syrofen.DataIntegration.ToCSV
         {
             get
             {
-                if (!EnableFieldNameColumnInitialzed)
+                if (!EnableFieldNameColumnInitialized)
                 {
                     string kEnableFieldNameColumnKey = TextManager.Current[ToCSVSettingsKeys.EnableFieldNameColumn];
                     m_enableFieldNameColumn = ConfigurationReader.ReadBoolean(kEnableFieldNameColumnKey, false);
-                    EnableFieldNameColumnInitialzed = true;
+                    EnableFieldNameColumnInitialized = true;
                     if (Logger != null)
                     {
                         Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, kEnableFieldNameColumnKey, m_enableFieldNameColumn.ToString()]);
@@ -262,12 +262,12 @@ namespace Syrofen.DataIntegration.ToCSV
             {
                 if (!EnableAppendInitialized)
                 {
-                    string kEnableAppendLabelKey = TextManager.Current[ToCSVSettingsKeys.EnableAppend];
-                    m_enableAppend = ConfigurationReader.ReadBoolean(kEnableAppendLabelKey, false);
+                    string kEnableAppendKey = TextManager.Current[ToCSVSettingsKeys.EnableAppend];
+                    m_enableAppend = ConfigurationReader.ReadBoolean(kEnableAppendKey, false);
                     EnableAppendInitialized = true;
                     if (Logger != null)
                     {
-                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, kEnableAppendLabelKey, m_enableAppend.ToString()]);
+                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, kEnableAppendKey, m_enableAppend.ToString()]);
                     }
                 }
                 return m_enableAppend;
@@ -285,12 +285,12 @@ namespace Syrofen.DataIntegration.ToCSV
             {
                 if (!EnableColumnHeadersInitialized)
                 {
-                    string kEnableColumnHeadersLabelKey = TextManager.Current[ToCSVSettingsKeys.EnableColumnHeaders];
-                    m_enableColumnHeaders = ConfigurationReader.ReadBoolean(kEnableColumnHeadersLabelKey, true);
+                    string kEnableColumnHeadersKey = TextManager.Current[ToCSVSettingsKeys.EnableColumnHeaders];
+                    m_enableColumnHeaders = ConfigurationReader.ReadBoolean(kEnableColumnHeadersKey, true);
                     EnableColumnHeadersInitialized = true;
                     if (Logger != null)
                     {
-                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, kEnableColumnHeadersLabelKey, m_enableColumnHeaders.ToString()]);
+                        Logger.WriteMessage(OutputLevel, TextManager.Current[Support.LogMessageKeys.ReadConfigurationSetting, kEnableColumnHeadersKey, m_enableColumnHeaders.ToString()]);
                     }
                 }
                 return m_enableColumnHeaders;
@@ -306,7 +306,7 @@ namespace Syrofen.DataIntegration.ToCSV
         /// </summary>
         private IConfigurationReader ConfigurationReader { get; set; }
         private bool EnableUnitColumnInitialized { get; set; }
-        private bool EnableFieldNameColumnInitialzed { get; set; }
+        private bool EnableFieldNameColumnInitialized { get; set; }
         private bool EnableAppendInitialized { get; set; }
         private bool EnableColumnHeadersInitialized { get; set; }
         /// <summary>
