@@ -2,7 +2,7 @@
  * Serves as the shared context for exports from a source file to a CSV file. It resolves the
  * source and destination paths from the settings and exposes the archive and CSV options by
  * forwarding every option property to one of two helper objects. The constructor first resolves
- * the destination file. It then builds the archive options with that file's folder as the archive
+ * the destination file. It then builds the archive options with that file's folder as the source
  * directory, and last builds the CSV options. All later getters read through those two helpers,
  * and both paths are read on first access and cached, so the settings are consulted once per path.
  */
@@ -42,7 +42,7 @@ namespace Syrofen.DataIntegration.ToCSV
         #region Construction
 
         /// <summary>
-        /// Creates an instance of the ToCSVDataExchangeContext.
+        /// Creates an instance of the DatabaseFileToCSVDataExchangeContextBase.
         /// </summary>
         /// <param name="logger">An ActionLogger instance to use for
         /// logging.</param>
@@ -54,13 +54,13 @@ namespace Syrofen.DataIntegration.ToCSV
         {
 
             // The destination is resolved here, during construction, through the lazy getter
-            // further down, and its folder becomes the archive directory handed to the archive
+            // further down, and its folder becomes the source directory handed to the archive
             // options.
             FilePath filePathDataExchangeDestination = this.DataExchangeDestination as FilePath;
             // GetDirectory(false) yields the folder of the export file; for example, an export at
             // Out\res.csv gives Out.
-            DirectoryPath directoryPathArchiveDirectory = new DirectoryPath(filePathDataExchangeDestination.GetDirectory(false));
-            ArchiveOptions = new FileDestinationArchiveOptions(configurationReader, directoryPathArchiveDirectory, filePathDataExchangeDestination);
+            DirectoryPath directoryPathSourceDirectory = new DirectoryPath(filePathDataExchangeDestination.GetDirectory(false));
+            ArchiveOptions = new FileDestinationArchiveOptions(configurationReader, directoryPathSourceDirectory, filePathDataExchangeDestination);
             // The one-argument ToCSVOptions constructor leaves its logger unset, so option reads
             // made through this context are not written to the log.
             ToCSVOptions = new ToCSVOptions(configurationReader);
