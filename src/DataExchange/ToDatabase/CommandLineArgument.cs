@@ -21,9 +21,9 @@ namespace Syrofen.DataIntegration.DataExchange.ToDatabase
                 DefaultValue = defaultValue;
             }
             
-            string[] commandLineKeyNoSlash = new[] { commandLineKey };
-            CommandLineArgumentsHelper clah = new CommandLineArgumentsHelper(arguments, commandLineKeyNoSlash);
-            InputValue = clah.GetCommandLineValue(commandLineKey);
+            string[] validCommandLineKeys = new[] { commandLineKey };
+            CommandLineArgumentsHelper commandLineArgumentsHelper = new CommandLineArgumentsHelper(arguments, validCommandLineKeys);
+            InputValue = commandLineArgumentsHelper.GetCommandLineValue(commandLineKey);
             if (InputValue == "key_not_present" || InputValue == string.Empty)
             {
                 IsMissing = true;

@@ -6,7 +6,7 @@ using System.Xml;
 
 namespace Syrofen.DataIntegration.DataExchange.ToDatabase
 {
-    [Serializable,]
+    [Serializable]
     public class DatabaseSchemaDescription
     {
         public DatabaseSchemaDescription()
