@@ -31,7 +31,7 @@ namespace Syrofen.DataIntegration
 		{
 			get
 			{
-				if ( ( object ) m_dataExchangeSource == null )
+				if ( m_dataExchangeSource == null )
 				{
 					m_dataExchangeSource = ReadFilePath( TextManager.Current[ "hdi_ResultsFileName" ], string.Empty );
 				}

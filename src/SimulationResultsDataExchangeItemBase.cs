@@ -17,9 +17,9 @@ namespace Syrofen.DataIntegration
 			if ( applyCustomTimes ) 
 			{
 				bool           timeExceedsMinimum = ( timeInSeconds >= DataExchangeContext.MinimumTimeInSeconds );
-				bool           timeExceedsMaximum = ( timeInSeconds <= DataExchangeContext.MaximumTimeInSeconds );
+				bool           timeDoesNotExceedMaximum = ( timeInSeconds <= DataExchangeContext.MaximumTimeInSeconds );
 			
-				if ( ! ( timeExceedsMinimum && timeExceedsMaximum ) ) 
+				if ( ! ( timeExceedsMinimum && timeDoesNotExceedMaximum ) ) 
 				{
 					return double.NaN;
 				}
