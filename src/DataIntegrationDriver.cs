@@ -335,9 +335,9 @@ namespace Syrofen.DataIntegration
 
         private ILoggerImplementation GetFileLogger(OutputLevel outputLevel, string logFilePath)
         {
-            bool getDataOverwriteRollingFileLogger = outputLevel == OutputLevel.Debug || outputLevel == OutputLevel.Trace;
+            bool shouldOverwriteRollingFileLogger = outputLevel == OutputLevel.Debug || outputLevel == OutputLevel.Trace;
 
-            return new SerilogRollingFileLogger(new FilePath(logFilePath), 5242880, getDataOverwriteRollingFileLogger);
+            return new SerilogRollingFileLogger(new FilePath(logFilePath), 5242880, shouldOverwriteRollingFileLogger);
         }
 
         private ILoggerImplementation GetSerilogSEQLogger(string logContext, int logProperties, string seqServerURL, string seqServerApiKey)
